@@ -1,0 +1,7 @@
+namespace manager2020.interfaces
+{
+    public interface ISQLite
+    {
+        string GetDatabasePath(string filename);
+    }
+}

@@ -1,0 +1,43 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using manager2020.views;
+using manager2020.viewmodels;
+
+namespace manager2020
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PlayGamePage : TabbedPage
+    {
+        public PlayGameViewModel viewModel;
+        public PlayGamePage(PlayGameViewModel model)
+        {
+            viewModel = model;
+            this.BindingContext = viewModel.gameState;
+            InitializeComponent();
+            foreach (Page p0 in Children)
+                p0.BindingContext = viewModel.gameState;
+            ShowConjTab();
+        }
+
+        public void ShowConjTab()
+        {
+            CurrentPage = Children[2];
+        }
+
+        private async void showStartup()
+        {
+            MainPage mainPage0 = new MainPage(this.viewModel.gameState);
+            mainPage0.Disappearing += (sender2, e2) => {
+                foreach (Page p0 in this.Children)
+                    p0.BindingContext = viewModel.gameState;
+                this.ShowConjTab();
+            };
+            await Navigation.PushModalAsync(mainPage0);
+        }
+
+        void TabbedPage_CurrentPageChanged(object sender, System.EventArgs e)
+        {
+            int pageIndex = this.viewModel.gameState.iConjuncture;
+        }
+    }
+}

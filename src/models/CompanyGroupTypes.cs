@@ -1,0 +1,7 @@
+namespace manager2020.models
+{
+    public enum CompanyGroupTypes
+    {
+        yellow, orange, rose, red, lime, green, blue, purple
+    }
+}
