@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace manager2020.subviews
 {
-    [XamlCompilation(XamlCompilationOptions.Complete)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfitView : ContentView
     {
         GameState gameState = null;
@@ -87,7 +87,7 @@ namespace manager2020.subviews
             UpdateUI();
         }
 
-        async System.Threading.Tasks.Task OnDisableRequestedAsync(object sender, EventArgs e)
+        async void OnDisableRequestedAsync(object sender, EventArgs e)
         {
             PlayerCompany pc = sender as PlayerCompany;
             if (pc == null)
