@@ -20,28 +20,28 @@ namespace manager2020.dialogs
       });
     }
 
-    private async Task btnMail_ClickedAsync(object sender, EventArgs e)
+    private async void btnMail_ClickedAsync(object sender, EventArgs e)
     {
       var uri = new UriBuilder("mailto:support@app.example");
       Device.OpenUri(uri.Uri);
       await Navigation.PopModalAsync();
     }
 
-    private async Task btnTelegram_ClickedAsync(object sender, EventArgs e)
+    private async void btnTelegram_ClickedAsync(object sender, EventArgs e)
     {
       var uri = new UriBuilder("https://t.me/example_support_bot?start=666");
       Device.OpenUri(uri.Uri);
       await Navigation.PopModalAsync();
     }
 
-    private async Task btnVK_ClickedAsync(object sender, EventArgs e)
+    private async void btnVK_ClickedAsync(object sender, EventArgs e)
     {
       var uri = new UriBuilder("https://vk.com/im?sel=-100000000");
       Device.OpenUri(uri.Uri);
       await Navigation.PopModalAsync();
     }
 
-    private async Task btnCancel_ClickedAsync(object sender, EventArgs e)
+    private async void btnCancel_ClickedAsync(object sender, EventArgs e)
     {
       await Navigation.PopModalAsync();
     }

@@ -63,7 +63,7 @@ namespace manager2020.subviews
             UpdateUI();
         }
 
-        async Task lvEvenCompanies_ItemSelectedAsync(object sender, SelectedItemChangedEventArgs e)
+        async void lvEvenCompanies_ItemSelectedAsync(object sender, SelectedItemChangedEventArgs e)
         {
             UpgradeLVCompany company = e.SelectedItem as UpgradeLVCompany;
             if (company == null)
@@ -82,7 +82,7 @@ namespace manager2020.subviews
             await this.Navigation.PushModalAsync(new UpgradeDialog(company, gameState));
         }
 
-        async Task OnUpgradeRequestedAsync(object sender, EventArgs e)
+        async void OnUpgradeRequestedAsync(object sender, EventArgs e)
         {
             PlayerCompany plcompany = sender as PlayerCompany;
             if (plcompany == null)

@@ -130,7 +130,7 @@ namespace manager2020 {
             // selling dialog updates itself
         }
 
-        async private Task SupportButton_ClickedAsync (object sender, EventArgs e) {
+        async private void SupportButton_ClickedAsync (object sender, EventArgs e) {
             bool answer = await DisplayAlert ("Помощь", "Здравствуйте! Если у вас возникли вопросы или пожелания, вы можете адресовать их нашей технической поддержке.", "Отправить письмо", "Отмена");
 
             if (answer) {

@@ -32,6 +32,7 @@ namespace manager2020.subviews
         void BindingContext_Changed(object sender, EventArgs e)
         {
             gameState = BindingContext as GameState;
+            UpdateUI();
         }
 
         private void SetConj(int iVal) {

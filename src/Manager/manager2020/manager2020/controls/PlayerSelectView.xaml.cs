@@ -65,7 +65,7 @@ namespace manager2020.controls
 			updateUI ();
 		}
 
-		async Task swPlayer_Toggled (object sender, ToggledEventArgs e)
+		async void swPlayer_Toggled (object sender, ToggledEventArgs e)
 		{
 			if (bToggling)
 				return;
