@@ -58,19 +58,23 @@ namespace manager2020.Tests
         }
 
         [Fact]
-        public void DisablePlayer_ReturnsEveryCompanyAtLevel0_AndLeavesAPlayerAlreadyOffAlone()
+        public void DisablePlayer_ReturnsEveryCompanyInBoardOrder_AtLevel0_SwitchedOn_AndLeavesAPlayerAlreadyOffAlone()
         {
             state.players[1].Active = true;
-            state.BuyCompany("20", 1);
+            state.BuyCompany("18", 1);
+            state.BuyCompany("19", 1);
             state.BuyCompany("12", 1);
-            state.GetCompanyById("20", 1).level = 2;
+            state.GetCompanyById("18", 1).level = 2;
+            state.GetCompanyById("19", 1).bUpgrading = true;
 
             state.DisablePlayer(1);
 
             Assert.False(state.players[1].Active);
             Assert.Empty(state.players[1].companies);
             Assert.Equal(24, state.availableCompanies.Count);
+            Assert.Equal(Ids(state.availableCompanies.OrderBy(c => c.sortposition)), Ids(state.availableCompanies));
             Assert.All(state.availableCompanies, c => Assert.Equal(0, c.level));
+            Assert.All(state.availableCompanies, c => Assert.False(c.bUpgrading));
 
             state.BuyCompany("13", 1);
             state.DisablePlayer(1);

@@ -455,10 +455,11 @@ namespace manager2020.models
                 bool bFound = false;
                 players[iPlayer].RemoveCompany(c);
                 c.level = 0;
+                c.bUpgrading = false;
 
                 for (int i = 0; i < availableCompanies.Count; i++)
                 {
-                    if (availableCompanies[i].group == c.group)
+                    if (c.sortposition < availableCompanies[i].sortposition)
                     {
                         this.availableCompanies.Insert(i, c);
                         bFound = true;
