@@ -75,6 +75,7 @@ namespace manager2020.views
 
         void ContentPage_Appearing(System.Object sender, System.EventArgs e)
         {
+            viewModel = BindingContext as GameState;
             UpdateUI();
         }
 

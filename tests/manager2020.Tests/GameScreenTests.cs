@@ -36,6 +36,14 @@ namespace manager2020.Tests
         }
 
         [Fact]
+        public void TheConjuncturesPage_ShowsTheConjunctureAlreadyChosen()
+        {
+            var session = Session.Game();
+            Application.Current.MainPage = new views.ConjuncturesPage { BindingContext = session.State };
+            Assert.Contains("\"Текущая конъюнктура №1\" #lblCurrentConj", session.Screen);
+        }
+
+        [Fact]
         public void J5_TappingAPlayerMakesItCurrent()
         {
             var session = Session.Game().Do("tap imgCompaniesoff");

@@ -83,6 +83,18 @@ namespace manager2020.Tests
         }
 
         [Fact]
+        public void ResetState_AgainStartsANewGame_WithEveryCompanyInTheBankOnce()
+        {
+            var fresh = Ids(state.availableCompanies);
+            state.BuyCompany("18", 0);
+
+            state.ResetState();
+
+            Assert.Equal(fresh, Ids(state.availableCompanies));
+            Assert.Empty(state.players[0].companies);
+        }
+
+        [Fact]
         public void Upgrades_StopAtLevel4()
         {
             state.BuyCompany("20", 0);

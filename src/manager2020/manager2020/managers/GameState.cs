@@ -92,9 +92,13 @@ namespace manager2020.models
             {
                 pl.Active = false;
                 pl.Name = null;
+                pl.companies.Clear();
             }
 
             iCurrentPlayer = 0;
+            dictConjucts.Clear();
+            groupTypes.Clear();
+            availableCompanies.Clear();
             initConjucts();
             initGroups();
 
