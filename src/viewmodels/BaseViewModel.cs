@@ -117,9 +117,9 @@ namespace manager2020.viewmodels
         }
     }
 
-    public class СonjuncturePageViewModel : BaseViewModel
+    public class ConjuncturePageViewModel : BaseViewModel
     {
-        public СonjuncturePageViewModel()
+        public ConjuncturePageViewModel()
         {
         }
     }

@@ -7,10 +7,10 @@ using manager2020.viewmodels;
 namespace manager2020
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class СonjuncturePage : ContentPage
+	public partial class ConjuncturePage : ContentPage
 	{
-        private СonjuncturePageViewModel viewModel;
-		public СonjuncturePage (СonjuncturePageViewModel model)
+        private ConjuncturePageViewModel viewModel;
+		public ConjuncturePage (ConjuncturePageViewModel model)
 		{
 			InitializeComponent ();
             this.BindingContext = viewModel = model;            
