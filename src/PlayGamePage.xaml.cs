@@ -14,8 +14,8 @@ namespace manager2020
             viewModel = model;
             this.BindingContext = viewModel.gameState;
             InitializeComponent();
-            foreach (Page p0 in Children)
-                p0.BindingContext = viewModel.gameState;
+            foreach (Page page in Children)
+                page.BindingContext = viewModel.gameState;
             ShowConjTab();
         }
 
@@ -26,13 +26,13 @@ namespace manager2020
 
         private async void showStartup()
         {
-            MainPage mainPage0 = new MainPage(this.viewModel.gameState);
-            mainPage0.Disappearing += (sender2, e2) => {
-                foreach (Page p0 in this.Children)
-                    p0.BindingContext = viewModel.gameState;
+            MainPage mainPage = new MainPage(this.viewModel.gameState);
+            mainPage.Disappearing += (sender, e) => {
+                foreach (Page page in this.Children)
+                    page.BindingContext = viewModel.gameState;
                 this.ShowConjTab();
             };
-            await Navigation.PushModalAsync(mainPage0);
+            await Navigation.PushModalAsync(mainPage);
         }
 
         void TabbedPage_CurrentPageChanged(object sender, System.EventArgs e)

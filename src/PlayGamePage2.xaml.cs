@@ -24,7 +24,7 @@ namespace manager2020 {
             PlayerBar.BindingContext = state;
             PlayerInfo.BindingContext = state;
 
-            tabPanel.OnShowConpanies += OnShowCompanies;
+            tabPanel.OnShowCompanies += OnShowCompanies;
             tabPanel.OnShowUpgrades += OnShowUpgrades;
             tabPanel.OnShowConjuctures += OnShowConjuctures;
             tabPanel.OnShowProfits += OnShowProfits;

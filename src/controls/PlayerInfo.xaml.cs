@@ -20,7 +20,7 @@ namespace manager2020.controls {
 
       playerName.Text = gs.players[gs.iCurrentPlayer].Name;
       string sCapital = $"{gs.players[gs.iCurrentPlayer].Capital} MP";
-      playerIncome.Text = sCapital;
+      playerCapital.Text = sCapital;
 
       // обновление кружочков - индикаторов интересов
       string sFileName = $"player{gs.iCurrentPlayer + 1}dot.png";

@@ -9,7 +9,7 @@ namespace manager2020.controls
     public partial class TabControl : ContentView
     {
         GameState gameState;
-        public event EventHandler OnShowConpanies;
+        public event EventHandler OnShowCompanies;
         public event EventHandler OnShowUpgrades;
         public event EventHandler OnShowConjuctures;
         public event EventHandler OnShowProfits;
@@ -62,9 +62,9 @@ namespace manager2020.controls
             imgConjoff.IsVisible = true;
             imgProfitoff.IsVisible = true;
             imgPlayersoff.IsVisible = true;
-            if (OnShowConpanies != null)
+            if (OnShowCompanies != null)
             {
-                OnShowConpanies(this, EventArgs.Empty);
+                OnShowCompanies(this, EventArgs.Empty);
             }
         }
         private void ShowUpgrades()

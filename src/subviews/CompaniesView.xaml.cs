@@ -72,13 +72,13 @@ namespace manager2020.subviews
         }
         async System.Threading.Tasks.Task SellCompanyAsync(string sId)
         {
-            string selecton = await App.Current.MainPage.DisplayActionSheet("Продать компанию?", "Отмена", null, "Продать банку", "Продать игроку");
-            if (selecton == "Продать банку")
+            string selection = await App.Current.MainPage.DisplayActionSheet("Продать компанию?", "Отмена", null, "Продать банку", "Продать игроку");
+            if (selection == "Продать банку")
             {
                 gameState.SellCompanyToBank(sId, gameState.iCurrentPlayer);
                 this.UpdateUI();
             }
-            else if (selecton == "Продать игроку")
+            else if (selection == "Продать игроку")
             {
                 await Navigation.PushModalAsync(new SellCompanyPage(gameState, sId));
                 this.UpdateUI();

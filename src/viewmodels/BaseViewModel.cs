@@ -56,12 +56,12 @@ namespace manager2020.viewmodels
     /// </summary>
     public struct TPlayerDef
     {
-        private string fp;
+        private string sIcon;
 
         public string icon
         {
-            get { return fp; }
-            set { fp = value; }
+            get { return sIcon; }
+            set { sIcon = value; }
         }
 
         public string name;

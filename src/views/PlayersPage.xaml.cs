@@ -79,7 +79,7 @@ namespace manager2020.views
             await checkControls(swPlayer3, entryPlayer3, 2);
             await checkControls(swPlayer4, entryPlayer4, 3);
             await checkControls(swPlayer5, entryPlayer5, 4);
-            var t =  gameState.ActivePlayers;
+            var iActivePlayers = gameState.ActivePlayers;
         }
 
         async System.Threading.Tasks.Task checkControls(Switch sw, Entry e, int iPlayer)
@@ -114,34 +114,34 @@ namespace manager2020.views
         {
             if (bToggling == true)
                 return;
-            int iVal = 0;
+            int iActivePlayers = 0;
             if (!(String.IsNullOrEmpty(entryPlayer1.Text)))
             {
-                iVal++;
+                iActivePlayers++;
                 swPlayer1.IsToggled = true;
                 gameState.players[0].Name = entryPlayer1.Text;
             }
             if (!(String.IsNullOrEmpty(entryPlayer2.Text)))
             {
-                iVal++;
+                iActivePlayers++;
                 swPlayer2.IsToggled = true;
                 gameState.players[1].Name = entryPlayer2.Text;
             }
             if (!(String.IsNullOrEmpty(entryPlayer3.Text)))
             {
-                iVal++;
+                iActivePlayers++;
                 swPlayer3.IsToggled = true;
                 gameState.players[2].Name = entryPlayer3.Text;
             }
             if (!(String.IsNullOrEmpty(entryPlayer4.Text)))
             {
-                iVal++;
+                iActivePlayers++;
                 swPlayer4.IsToggled = true;
                 gameState.players[3].Name = entryPlayer4.Text;
             }
             if (!(String.IsNullOrEmpty(entryPlayer5.Text)))
             {
-                iVal++;
+                iActivePlayers++;
                 swPlayer5.IsToggled = true;
                 gameState.players[4].Name = entryPlayer5.Text;
             }

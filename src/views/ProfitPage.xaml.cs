@@ -86,9 +86,9 @@ namespace manager2020.views
         /// </summary>
         async Task ToolbarItem_ClickedAsync(object sender, EventArgs e)
         {
-            var bCornorOffice = await DisplayAlert("Помощь", "Здравствуйте! Если у вас возникли вопросы или пожелания, вы можете адресовать их нашей технической поддержке.", "Отправить письмо", "Отмена");
+            var answer = await DisplayAlert("Помощь", "Здравствуйте! Если у вас возникли вопросы или пожелания, вы можете адресовать их нашей технической поддержке.", "Отправить письмо", "Отмена");
 
-            if (bCornorOffice)
+            if (answer)
                 await Navigation.PushModalAsync(new dialogs.SupportPage());
         }
 

@@ -49,11 +49,11 @@ namespace manager2020.Tests
             var session = Session.Game().Do("tap imgCompaniesoff");
             session.Do("tap " + session.Cell("company0.png"), "tap imgPlayer2");
             Assert.Contains("\"Грифон\" #playerName", session.Screen);
-            Assert.Contains("\"0 MP\" #playerIncome", session.Screen);
+            Assert.Contains("\"0 MP\" #playerCapital", session.Screen);
 
             session.Do("tap imgPlayer1");
             Assert.Contains("\"Ангел\" #playerName", session.Screen);
-            Assert.Contains("\"600 MP\" #playerIncome", session.Screen);
+            Assert.Contains("\"600 MP\" #playerCapital", session.Screen);
         }
 
         [Fact]
@@ -102,7 +102,7 @@ namespace manager2020.Tests
 
             session.Do("tap imgUpgr2");
             Assert.Contains("upgrade2.png", session.Screen);
-            Assert.Contains("\"1100 MP\" #playerIncome", session.Screen);
+            Assert.Contains("\"1100 MP\" #playerCapital", session.Screen);
 
             session.Do("tap " + session.Cell("company0.png"), "tap imgUpgrCancel");
             Assert.StartsWith("PlayGamePage2", session.Screen);
