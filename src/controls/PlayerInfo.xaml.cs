@@ -19,8 +19,7 @@ namespace manager2020.controls {
       if (gs == null) return;
 
       playerName.Text = gs.players[gs.iCurrentPlayer].Name;
-      string sCapital = $"{gs.players[gs.iCurrentPlayer].Capital} MP";
-      playerCapital.Text = sCapital;
+      playerCapital.Text = $"{gs.players[gs.iCurrentPlayer].Capital} MP";
 
       // обновление кружочков - индикаторов интересов
       string sFileName = $"player{gs.iCurrentPlayer + 1}dot.png";

@@ -118,8 +118,6 @@ namespace manager2020.models
         {
             get
             {
-                if (this == null)
-                    return false;
                 return level == 4;
             }
         }

@@ -605,12 +605,10 @@ namespace manager2020.models
             players[iPlayer].RemoveCompany(c);
             c.level = 0;
             c.bUpgrading = false;
-            Company other;
 
             for (int i = 0; i < availableCompanies.Count; i++)
             {
-                other = availableCompanies[i];
-                if (c.sortposition < other.sortposition)
+                if (c.sortposition < availableCompanies[i].sortposition)
                 {
                     availableCompanies.Insert(i, c);
                     bFound = true;

@@ -38,9 +38,7 @@ namespace manager2020.models
                     {
                         for (int i = c.level; i > 0; i--)
                         {
-                            double upgradePrice = c.upgradeSellPrice;
-
-                            res += upgradePrice;
+                            res += c.upgradeSellPrice;
                         }
                     }
                 }
@@ -64,8 +62,7 @@ namespace manager2020.models
 
             for (int i = 0; i < companies.Count; i++)
             {
-                Company other = companies[i];
-                if (c.sortposition < other.sortposition)
+                if (c.sortposition < companies[i].sortposition)
                 {
                     companies.Insert(i, c);
                     return;

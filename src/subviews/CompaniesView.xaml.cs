@@ -92,7 +92,7 @@ namespace manager2020.subviews
             var comp = plc.BindingContext as Company;
             if (comp == null)
                 return;
-            await SellCompanyAsync(comp.id.ToString());
+            await SellCompanyAsync(comp.id);
             this.UpdateUI();
         }
     }

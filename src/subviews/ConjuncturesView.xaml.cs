@@ -52,8 +52,7 @@ namespace manager2020.subviews
                 lblCurrentConj.Text = String.Format("Текущая конъюнктура №{0}", gameState.iConjuncture + 1);
                 int i = 0;
                
-                String sSource = String.Format("k{0:00}.png", gameState.iConjuncture + 1);
-                imgK.Source = sSource;
+                imgK.Source = String.Format("k{0:00}.png", gameState.iConjuncture + 1);
 
                 for (i=0; i<10;i++) {
                     Image img = (Image)this.gridConj.FindByName("imgConjuncture" + (i + 1).ToString());

@@ -32,10 +32,7 @@ namespace manager2020.subviews
             lvCompanies.ItemsSource = null;
             lvCompanies.ItemsSource = gameState.players[gameState.iCurrentPlayer].companies;
 
-            string s;
-            s = String.Format("{0} MP", gameState.players[gameState.iCurrentPlayer].Income * gameState.dIncomeMultiplier);
-
-            lblTotalIncome.Text = s;
+            lblTotalIncome.Text = String.Format("{0} MP", gameState.players[gameState.iCurrentPlayer].Income * gameState.dIncomeMultiplier);
             sliderCoef.Value = gameState.iCurrentMultiplier;
         }
 

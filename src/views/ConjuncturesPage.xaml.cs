@@ -51,10 +51,8 @@ namespace manager2020.views
                 slConjDetails.IsVisible = true;
                 lblCurrentConj.Text = String.Format("Текущая конъюнктура №{0}", viewModel.iConjuncture + 1);
                 int i;
-                String sCardNumb;
                 // Карточка конъюнктуры
-                sCardNumb = String.Format("k{0:00}.png", viewModel.iConjuncture + 1);
-                imgK.Source = sCardNumb;
+                imgK.Source = String.Format("k{0:00}.png", viewModel.iConjuncture + 1);
                 // Клетки
                 for (i = 0; i < 10; i++)
                 {

@@ -68,8 +68,7 @@ namespace manager2020.views
 
             lvCompanies.ItemsSource = viewModel.players[viewModel.iCurrentPlayer].companies;
 
-            var s = $"{viewModel.players[viewModel.iCurrentPlayer].Income * viewModel.dIncomeMultiplier} MP";
-            lblTotalIncome.Text = s;
+            lblTotalIncome.Text = $"{viewModel.players[viewModel.iCurrentPlayer].Income * viewModel.dIncomeMultiplier} MP";
 
             sliderCoef.Value = viewModel.iCurrentMultiplier;
         }
@@ -114,13 +113,6 @@ namespace manager2020.views
             }
 
             UpdateUI();
-        }
-    }
-
-    internal class swPlayer1
-    {
-        public swPlayer1()
-        {
         }
     }
 }
