@@ -63,7 +63,7 @@ namespace manager2020.subviews
             UpdateUI();
         }
 
-        async void lvEvenCompanies_ItemSelectedAsync(object sender, SelectedItemChangedEventArgs e)
+        async void lvUpCompanies_ItemSelectedAsync(object sender, SelectedItemChangedEventArgs e)
         {
             UpgradeLVCompany company = e.SelectedItem as UpgradeLVCompany;
             if (company == null)
