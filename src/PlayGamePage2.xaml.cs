@@ -26,7 +26,7 @@ namespace manager2020 {
 
             tabPanel.OnShowCompanies += OnShowCompanies;
             tabPanel.OnShowUpgrades += OnShowUpgrades;
-            tabPanel.OnShowConjuctures += OnShowConjuctures;
+            tabPanel.OnShowConjunctures += OnShowConjunctures;
             tabPanel.OnShowProfits += OnShowProfits;
             tabPanel.OnShowPlayers += OnShowPlayers;
 
@@ -76,7 +76,7 @@ namespace manager2020 {
             viewUpgrades.UpdateUI ();
         }
 
-        private void OnShowConjuctures (object sender, EventArgs e) {
+        private void OnShowConjunctures (object sender, EventArgs e) {
             PlayerPanel.IsVisible = PlayerInfo.IsVisible = PlayerBar.IsVisible = false;
 
             viewCompanies.IsVisible = false;

@@ -11,7 +11,7 @@ namespace manager2020.controls
         GameState gameState;
         public event EventHandler OnShowCompanies;
         public event EventHandler OnShowUpgrades;
-        public event EventHandler OnShowConjuctures;
+        public event EventHandler OnShowConjunctures;
         public event EventHandler OnShowProfits;
         public event EventHandler OnShowPlayers;
 
@@ -33,7 +33,7 @@ namespace manager2020.controls
             imgConjoff.GestureRecognizers.Add(new TapGestureRecognizer
             {
                 Command = new Command(
-                    () => { ShowConjuctures(); }
+                    () => { ShowConjunctures(); }
                 )
             });
             imgProfitoff.GestureRecognizers.Add(new TapGestureRecognizer
@@ -81,7 +81,7 @@ namespace manager2020.controls
                 OnShowUpgrades(this, EventArgs.Empty);
             }
         }
-        private void ShowConjuctures()
+        private void ShowConjunctures()
         {
             if (gameState == null) { return; }
             imgCompaniesoff.IsVisible = true;
@@ -89,9 +89,9 @@ namespace manager2020.controls
             imgConjoff.IsVisible = false;
             imgProfitoff.IsVisible = true;
             imgPlayersoff.IsVisible = true;
-            if (OnShowConjuctures != null)
+            if (OnShowConjunctures != null)
             {
-                OnShowConjuctures(this, EventArgs.Empty);
+                OnShowConjunctures(this, EventArgs.Empty);
             }
         }
         private void ShowProfits()

@@ -54,7 +54,7 @@ namespace manager2020.models
                 double dRate = 0;
                 if (level >= 0)
                 {
-                    dRate = rates[level] * gameState.dictConjucts[gameState.iConjuncture].dCoeff[group.type];
+                    dRate = rates[level] * gameState.dictConjuncts[gameState.iConjuncture].dCoeff[group.type];
                     if(isAllInGroup)
                         dRate = dRate * 2;
                     dRate = dRate / 10;

@@ -55,7 +55,7 @@ namespace manager2020.models
         public Player[] players = new Player[CONST_CNT_MAX_GAME_PLAYERS];
         public int iCurrentPlayer;
 
-        public Dictionary<int, Conjunct> dictConjucts = new Dictionary<int, Conjunct>();
+        public Dictionary<int, Conjunct> dictConjuncts = new Dictionary<int, Conjunct>();
 
         public string sCurrentVersionPrefix; //префикс имени файлов относительно версии игры
         public event System.EventHandler OnStateChanged;
@@ -96,10 +96,10 @@ namespace manager2020.models
             }
 
             iCurrentPlayer = 0;
-            dictConjucts.Clear();
+            dictConjuncts.Clear();
             groupTypes.Clear();
             availableCompanies.Clear();
-            initConjucts();
+            initConjuncts();
             initGroups();
 
             var group = groupTypes[CompanyGroupTypes.yellow];
@@ -488,37 +488,37 @@ namespace manager2020.models
             }
         }
 
-        private void initConjucts()
+        private void initConjuncts()
         {
             Conjunct c = new Conjunct(0, 1.4, 0.6, 1.5, 1.8, 0, 1, 1.4, 0.8);
-            dictConjucts.Add(0, c);
+            dictConjuncts.Add(0, c);
 
             c = new Conjunct(1, 0.5, 0.8, 1, -0.6, 1.8, 1.2, 1.6, 1.5);
-            dictConjucts.Add(1, c);
+            dictConjuncts.Add(1, c);
 
             c = new Conjunct(2, 0.6, 1.5, 1.2, 0.2, 0.4, 1.4, 0.6, 1.5);
-            dictConjucts.Add(2, c);
+            dictConjuncts.Add(2, c);
 
             c = new Conjunct(3, 1.1, -0.2, 1.6, 1.5, 1.2, 1.4, 0.4, 1.4);
-            dictConjucts.Add(3, c);
+            dictConjuncts.Add(3, c);
 
             c = new Conjunct(4, 0.8, 0.8, 1.4, 1.0, 1.5, 0.4, 0.8, 0.8);
-            dictConjucts.Add(4, c);
+            dictConjuncts.Add(4, c);
 
             c = new Conjunct(5, -0.5, -1.0, -1.0, -1.5, -0.5, -1.5, 1.5, -0.5);
-            dictConjucts.Add(5, c);
+            dictConjuncts.Add(5, c);
 
             c = new Conjunct(6, 1.5, 1.5, 2.0, 2.0, 1.5, 2.5, 0.5, 1.5);
-            dictConjucts.Add(6, c);
+            dictConjuncts.Add(6, c);
 
             c = new Conjunct(7, 1.4, 1.2, 0.8, 1.0, 1.4, 0.6, 2.0, -0.3);
-            dictConjucts.Add(7, c);
+            dictConjuncts.Add(7, c);
 
             c = new Conjunct(8, 1.0, 1.2, 0.8, 1.4, 0.8, -0.4, 1.2, 1.4);
-            dictConjucts.Add(8, c);
+            dictConjuncts.Add(8, c);
 
             c = new Conjunct(9, 1.2, 1.8, -0.4, 1.2, 0.6, 1.8, 1.0, 0.5);
-            dictConjucts.Add(9, c);
+            dictConjuncts.Add(9, c);
         }
 
         private void initGroups()
