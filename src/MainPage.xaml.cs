@@ -88,12 +88,12 @@ namespace manager2020
             await Navigation.PushModalAsync(new dialogs.SelectGameVersion(gameState));
         }
 
-        void OnItemTapped(object sender, ItemTappedEventArgs e)
+        async void OnItemTapped(object sender, ItemTappedEventArgs e)
         {
             if (e.Item == null)
                 return;
 
-            Task.Delay(500);
+            await Task.Delay(500);
 
             var contactsList = sender as ListView;
             if (contactsList != null)
@@ -214,7 +214,7 @@ namespace manager2020
         {
             if (sw.IsToggled)
             {
-                if(string.IsNullOrEmpty(entryPlayer5.Text))
+                if(string.IsNullOrEmpty(e.Text))
                     e.Text = string.Format("Имя игрока №{0}", iPlayer+1);
                 gameState.players[iPlayer].Active = true;
                 gameState.players[iPlayer].Name = e.Text;

@@ -36,13 +36,13 @@ namespace manager2020.views
             InitializeComponent();
         }
 
-        void OnItemTapped(object sender, ItemTappedEventArgs e)
+        async void OnItemTapped(object sender, ItemTappedEventArgs e)
         {
             if (e.Item == null)
                 return;
 
             //Снимаем выделение пункта
-            Task.Delay(500);
+            await Task.Delay(500);
             var listView = sender as ListView;
             if (null != listView)
                 listView.SelectedItem = null;
@@ -97,7 +97,7 @@ namespace manager2020.views
             {
                 if (gameState.players[iPlayer].Active == true)
                 {
-                    var answer = await DisplayAlert("Вы уверены, что хотите отключить игрока «имя игрока»? Все предприятия и улучшения игрока будут возвращены в банк!", "Отключить?", "Да", "Нет");
+                    var answer = await DisplayAlert("Отключить?", string.Format("Вы уверены, что хотите отключить игрока «{0}»? Все предприятия и улучшения игрока будут возвращены в банк!", gameState.players[iPlayer].Name), "Да", "Нет");
                     if (answer == true)
                     {
                         gameState.DisablePlayer(iPlayer);
